@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class Ship : MonoBehaviour
+{
+    public float maxHealth = 2000f;
+    public float currentHealth = 20f;
+    public float regenHealtTimeScale = 1f;
+    float regenHealtTime;
+    private void Update()
+    {
+        RegenHealth();
+    }
+    void RegenHealth()
+    {
+        if (Time.time > regenHealtTime)
+        {
+            regenHealtTime = Time.time + regenHealtTimeScale;
+            // Adds 20 health every regenHealtTimeScale seconds; with 1, that is 20 per second.
+            currentHealth += 20f;
+        }
+    }
+    public void Damage(int _damage)
+    {
+        currentHealth -= _damage;
+        if(currentHealth < 1f)
+        {
+            Dead();
+        }
+    }
+    void Dead()
+    {
+        Destroy(gameObject);
+    }
+}
