@@ -1,0 +1,62 @@
+// The host's part: lays out the game's scene in code and runs it in the stand-in engine.
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.AI;
+
+public static class Program
+{
+    public static GameManager BuildScene()
+    {
+        Engine.Clear();
+        var bullet = new GameObject("Bullet", true);
+        bullet.AddComponent<Bullet>();
+        bullet.AddComponent<Collider>().radius = 0.2f;
+        var robot = new GameObject("Robot", true) { tag = "Player" };
+        var r = robot.AddComponent<Robot>();
+        (r.radar, r.weapon, r.bulletRb) = (robot.AddComponent<Rigidbody>(), robot.transform, bullet.AddComponent<Rigidbody>());
+        robot.AddComponent<Animator>();
+        // A trigger, so that the robot's own bullets pass through it.
+        robot.AddComponent<Collider>().isTrigger = true;
+        var ship = new GameObject("Ship", true);
+        ship.AddComponent<Ship>();
+        ship.AddComponent<Collider>().radius = 2;
+        var enemy = new GameObject("Enemy", true) { tag = "Enemy" };
+        enemy.AddComponent<Enemy>();
+        enemy.AddComponent<NavMeshAgent>();
+        enemy.AddComponent<Animator>();
+        enemy.AddComponent<Collider>();
+        var sight = enemy.AddComponent<Collider>();
+        (sight.radius, sight.isTrigger) = (5, true);
+
+        new GameObject("ShipSpawnPoint");
+        new GameObject("RobotSpawnPoint").transform.position = new Vector3(4, 0, 0);
+        new GameObject("EnemySpawn") { tag = "EnemySpawn" }.transform.position = new Vector3(-30, 0, 10);
+        new GameObject("EnemySpawn") { tag = "EnemySpawn" }.transform.position = new Vector3(-30, 0, -10);
+        var camera = new GameObject("Camera").AddComponent<CameraController>();
+        camera.transform.position = camera.offset = new Vector3(0, 10, -10);
+        var manager = new GameObject("GameManager").AddComponent<GameManager>();
+        (manager.robot, manager.ship, manager.enemy) = (robot, ship, enemy);
+        return manager;
+    }
+
+    public static Enemy[] Enemies() => GameObject.FindGameObjectsWithTag("Enemy").Select(e => e.GetComponent<Enemy>()).ToArray();
+
+    public static void Main(string[] args)
+    {
+        var m = BuildScene();
+        for (var second = 1; second <= (args.Length > 0 ? int.Parse(args[0]) : 65); second++)
+        {
+            // The player holds left for the first half second and the scroll wheel at second 2.
+            Input.axes["Horizontal"] = second == 1 ? -1 : 0;
+            Input.axes["Mouse ScrollWheel"] = second == 2 ? 1 : 0;
+            Engine.Run(0.5f);
+            Input.axes.Clear();
+            Engine.Run(0.5f);
+            var robot = m.robot == null ? "destroyed" : $"{m.robot.GetComponent<Robot>().health} at {m.robot.transform.position} facing {m.robot.transform.forward}";
+            var enemies = Enemies().Select(e => $"{e.health} -> {(e.hedef == null ? "none" : e.hedef.name)}");
+            Console.WriteLine($"{second}s wave {m.level - 1} | ship {(m.ship == null ? "destroyed" : m.ship.GetComponent<Ship>().currentHealth)} | robot {robot}"
+                + $" | camera {GameObject.Find("Camera").transform.position} | enemies {string.Join(", ", enemies)}");
+        }
+    }
+}
