@@ -1,4 +1,4 @@
-// The host's part: lays out the game's scene in code and runs it in the stand-in engine.
+// The host's part: lays out the scene in code and runs it on the stand-in engine.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -30,7 +30,7 @@ public static class Program
         (sight.radius, sight.isTrigger) = (5, true);
 
         new GameObject("ShipSpawnPoint");
-        new GameObject("RobotSpawnPoint").transform.position = new Vector3(4, 0, 0);
+        new GameObject("RobotSpawnPoint").transform.position = new Vector3(14, 0, 0);
         new GameObject("EnemySpawn") { tag = "EnemySpawn" }.transform.position = new Vector3(-30, 0, 10);
         new GameObject("EnemySpawn") { tag = "EnemySpawn" }.transform.position = new Vector3(-30, 0, -10);
         var camera = new GameObject("Camera").AddComponent<CameraController>();
@@ -47,16 +47,15 @@ public static class Program
         var m = BuildScene();
         for (var second = 1; second <= (args.Length > 0 ? int.Parse(args[0]) : 65); second++)
         {
-            // The player holds left for the first half second and the scroll wheel at second 2.
+            // The player holds left in the first second and turns the scroll wheel in the second.
             Input.axes["Horizontal"] = second == 1 ? -1 : 0;
             Input.axes["Mouse ScrollWheel"] = second == 2 ? 1 : 0;
-            Engine.Run(0.5f);
-            Input.axes.Clear();
-            Engine.Run(0.5f);
-            var robot = m.robot == null ? "destroyed" : $"{m.robot.GetComponent<Robot>().health} at {m.robot.transform.position} facing {m.robot.transform.forward}";
-            var enemies = Enemies().Select(e => $"{e.health} -> {(e.hedef == null ? "none" : e.hedef.name)}");
-            Console.WriteLine($"{second}s wave {m.level - 1} | ship {(m.ship == null ? "destroyed" : m.ship.GetComponent<Ship>().currentHealth)} | robot {robot}"
-                + $" | camera {GameObject.Find("Camera").transform.position} | enemies {string.Join(", ", enemies)}");
+            Engine.Run(1);
+            var (robot, ship) = (m.robot.GetComponent<Robot>(), m.ship.GetComponent<Ship>());
+            Console.WriteLine($"{second}s wave {m.level - 1} | ship {(ship == null ? "destroyed" : ship.currentHealth)}"
+                + $" | robot {(robot == null ? "destroyed" : $"{robot.health} at {robot.transform.position} facing {robot.transform.forward}")}"
+                + $" | camera {GameObject.Find("Camera").transform.position}"
+                + $" | enemies {string.Join(", ", Enemies().Select(e => $"{e.health} -> {e.hedef?.name}"))}");
         }
     }
 }

@@ -23,7 +23,7 @@ public class Object
         var copy = (GameObject)source.MemberwiseClone();
         var map = new Dictionary<Object, Object> { [source] = copy };
         copy.components = source.components.Select(c => map[c] = (Component)c.MemberwiseClone()).Cast<Component>().ToList();
-        // Fields that referred to the original object or its components now refer to the copies.
+        // Fields that referred to the original or its components now refer to the copies.
         foreach (var c in copy.components)
         {
             foreach (var f in c.GetType().GetFields(Engine.Members))
@@ -35,7 +35,7 @@ public class Object
             }
             if (c is Animator a)
             {
-                (a.bools, a.triggers) = (new(a.bools), new(a.triggers));
+                a.parameters = new(a.parameters);
             }
         }
         copy.transform.position = position;
@@ -50,7 +50,7 @@ public class GameObject : Object
     public string tag = "Untagged";
     internal List<Component> components = new();
 
-    // A prefab is kept out of the scene: Find does not see it and it does not run.
+    // A prefab is kept out of the scene: it is not found and does not run.
     public GameObject(string name, bool prefab = false)
     {
         this.name = name;
@@ -103,7 +103,7 @@ public class Transform : Component
     public Vector3 position;
     public Vector3 forward = new Vector3(0, 0, 1);
     public void LookAt(Transform target) => LookAt(target.position);
-    public void LookAt(Vector3 point) => forward = (point - position).magnitude > 0 ? (point - position).normalized : forward;
+    public void LookAt(Vector3 point) => forward = (point - position).normalized;
 }
 
 public enum ForceMode { Acceleration }
@@ -128,12 +128,12 @@ public class Collision
     public GameObject gameObject;
 }
 
+// A trigger counts how often it was set.
 public class Animator : Component
 {
-    public Dictionary<string, bool> bools = new();
-    public Dictionary<string, int> triggers = new();
-    public void SetBool(string name, bool value) => bools[name] = value;
-    public void SetTrigger(string name) => triggers[name] = triggers.GetValueOrDefault(name) + 1;
+    public Dictionary<string, int> parameters = new();
+    public void SetBool(string name, bool value) => parameters[name] = value ? 1 : 0;
+    public void SetTrigger(string name) => parameters[name] = parameters.GetValueOrDefault(name) + 1;
 }
 
 public static class Time
@@ -146,7 +146,7 @@ public static class Input
 {
     public static Dictionary<string, float> axes = new();
     public static float GetAxis(string axisName) => axes.GetValueOrDefault(axisName);
-    public static float GetAxisRaw(string axisName) => axes.GetValueOrDefault(axisName);
+    public static float GetAxisRaw(string axisName) => GetAxis(axisName);
 }
 
 public static class Random
@@ -155,20 +155,15 @@ public static class Random
     public static int Range(int minInclusive, int maxExclusive) => random.Next(minInclusive, maxExclusive);
 }
 
-public struct Vector2
-{
-    public float x, y;
-}
+public record struct Vector2(float x, float y);
 
 public struct Quaternion
 {
     public static Quaternion identity => default;
 }
 
-public struct Vector3
+public record struct Vector3(float x, float y, float z)
 {
-    public float x, y, z;
-    public Vector3(float x, float y, float z) => (this.x, this.y, this.z) = (x, y, z);
     public static Vector3 up => new Vector3(0, 1, 0);
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => a + -b;
@@ -179,7 +174,7 @@ public struct Vector3
     public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
     public override string ToString() => $"({x:0.0}, {y:0.0}, {z:0.0})";
 
-    // Turns the direction of a toward b and moves its length toward b's, both by the fraction t.
+    // Turns the direction and moves the length toward b's by the fraction t.
     public static Vector3 Slerp(Vector3 a, Vector3 b, float t)
     {
         float la = a.magnitude, lb = b.magnitude, w = MathF.Acos(Math.Clamp((a.x * b.x + a.y * b.y + a.z * b.z) / (la * lb), -1, 1));
@@ -193,7 +188,7 @@ public static class Engine
 {
     public static List<GameObject> scene = new();
     internal static HashSet<GameObject> doomed = new();
-    static HashSet<(Collider, Collider)> touching = new();
+    static HashSet<(Collider a, Collider b)> touching = new();
     static HashSet<string> errors = new();
     static int frame;
 
@@ -233,28 +228,21 @@ public static class Engine
     static void Physics()
     {
         All<Rigidbody>().ForEach(r => r.transform.position += r.velocity * Time.fixedDeltaTime);
+        // Spheres that begin to overlap meet as triggers when either is one, else they collide.
         var colliders = All<Collider>();
-        var now = new HashSet<(Collider, Collider)>();
-        for (var i = 0; i < colliders.Count; i++)
+        var now = colliders.SelectMany((a, i) => colliders.Skip(i + 1).Where(b => a.gameObject != b.gameObject
+            && Vector3.Distance(a.transform.position, b.transform.position) < a.radius + b.radius).Select(b => (a, b))).ToHashSet();
+        foreach (var (a, b) in now.Except(touching))
         {
-            foreach (var b in colliders.Skip(i + 1))
-            {
-                var a = colliders[i];
-                // Spheres that begin to overlap: triggers meet, or bodies collide.
-                if (a.gameObject != b.gameObject && Vector3.Distance(a.transform.position, b.transform.position) < a.radius + b.radius && now.Add((a, b)) && !touching.Contains((a, b)))
-                {
-                    Meet(a, b, a.isTrigger || b.isTrigger ? "OnTriggerEnter" : "OnCollisionEnter");
-                }
-            }
+            Meet(a, b, a.isTrigger || b.isTrigger ? "OnTriggerEnter" : "OnCollisionEnter");
         }
-        foreach (var (a, b) in touching.Where(p => !now.Contains(p) && (p.Item1.isTrigger || p.Item2.isTrigger) && !p.Item1.gone && !p.Item2.gone))
+        foreach (var (a, b) in touching.Except(now).Where(p => (p.a.isTrigger || p.b.isTrigger) && !p.a.gone && !p.b.gone))
         {
             Meet(a, b, "OnTriggerExit");
         }
         touching = now;
     }
 
-    // Each side gets the other's collider, or for a collision the other object.
     static void Meet(Collider a, Collider b, string message)
     {
         foreach (var (self, other) in new[] { (a, b), (b, a) })
@@ -269,7 +257,7 @@ public static class Engine
     internal const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
     internal static MethodInfo Method(object o, string name) => o.GetType().GetMethod(name, Members);
 
-    // As Unity logs it, an exception in a script is printed (once for the same message) and the frame goes on.
+    // An exception in a script is printed once, and the frame goes on.
     static void Call(MonoBehaviour b, string name, params object[] args)
     {
         try
@@ -290,7 +278,7 @@ public static class Engine
 
 namespace UnityEngine.AI
 {
-// Walks straight toward its destination at speed each frame while not stopped; there is no mesh.
+// Walks straight to its destination while not stopped: there is no mesh.
 public class NavMeshAgent : Component
 {
     public bool isStopped;
