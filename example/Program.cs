@@ -54,7 +54,7 @@ public static class Program
             var (robot, ship) = (m.robot.GetComponent<Robot>(), m.ship.GetComponent<Ship>());
             Console.WriteLine($"{second}s wave {m.level - 1} | ship {(ship == null ? "destroyed" : ship.currentHealth)}"
                 + $" | robot {(robot == null ? "destroyed" : $"{robot.health} at {robot.transform.position} facing {robot.transform.forward}")}"
-                + $" | camera {GameObject.Find("Camera").transform.position}"
+                + $" | camera {GameObject.Find("Camera").transform.position} | bullets {Engine.scene.Count(g => g.name == "Bullet")}"
                 + $" | enemies {string.Join(", ", Enemies().Select(e => $"{e.health} -> {e.hedef?.name}"))}");
         }
     }

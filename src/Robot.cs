@@ -62,7 +62,14 @@ public class Robot : MonoBehaviour
             // Uses the same rule as FindEnemy: smaller x than the robot and within 14 units.
             if (focusEnemy.transform.position.x < transform.position.x && Vector3.Distance(focusEnemy.transform.position, transform.position) < 14f)
             {
-                weapon.LookAt(-focusEnemy.transform.position);
+                weapon.LookAt(focusEnemy.transform.position);
+                if (Time.time > attackTime)
+                {
+                    attackTime = 1 / attackSpeed + Time.time;
+                    Rigidbody bullet = Instantiate(bulletRb, weapon.position, Quaternion.identity);
+                    bullet.velocity = weapon.forward * 30f;
+                    bullet.GetComponent<Bullet>().damage = attackDamage;
+                }
             }
         }
 

@@ -166,8 +166,7 @@ public record struct Vector3(float x, float y, float z)
 {
     public static Vector3 up => new Vector3(0, 1, 0);
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
-    public static Vector3 operator -(Vector3 a, Vector3 b) => a + -b;
-    public static Vector3 operator -(Vector3 a) => a * -1;
+    public static Vector3 operator -(Vector3 a, Vector3 b) => a + b * -1;
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
     public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
     public Vector3 normalized => magnitude > 0 ? this * (1 / magnitude) : this;

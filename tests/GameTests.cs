@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.AI;
 using Xunit;
 
 // One class: the stand-in engine is static.
@@ -62,19 +63,45 @@ public class GameTests
     }
 
     [Fact]
-    public void RobotMovesFacesInputKeepsHeadingAndDies()
+    public void RobotMovesFacesInputShootsEnemiesOnItsLeftAndDies()
     {
         var robot = Begin().robot.GetComponent<Robot>();
+        var enemy = Program.Enemies()[0];
+        enemy.GetComponent<NavMeshAgent>().speed = 0;
         Input.axes["Horizontal"] = 1;
         Engine.Run(1);
         Assert.True(robot.radar.angularVelocity.y > 0);
         Input.axes["Horizontal"] = 0;
+        enemy.transform.position = new Vector3(44, 0, 0);
         Engine.Run(1);
         Assert.Equal(34, robot.transform.position.x, 2);
         Assert.Equal(new Vector3(1, 0, 0), robot.transform.forward);
+        Assert.Equal(100, enemy.health);
+
+        enemy.transform.position = new Vector3(24, 0, 5);
+        Engine.Run(1);
+        Assert.Equal(50, enemy.health);
+        Engine.Run(2);
+        Assert.True(enemy == null);
         robot.Damage(100);
         Engine.Run(0.02f);
         Assert.True(robot == null);
+    }
+
+    [Fact]
+    public void BulletIsGoneOnAnyHitOrTenSecondsAfterStart()
+    {
+        var manager = Begin();
+        var bulletRb = manager.robot.GetComponent<Robot>().bulletRb;
+        var shot = Object.Instantiate(bulletRb, new Vector3(0, 0, 10), Quaternion.identity);
+        (shot.velocity, shot.GetComponent<Bullet>().damage) = (new Vector3(0, 0, -30), 1000);
+        var idle = Object.Instantiate(bulletRb, new Vector3(0, 50, 0), Quaternion.identity);
+        Engine.Run(0.5f);
+        Assert.True(shot == null && manager.ship != null);
+        Engine.Run(9.4f);
+        Assert.False(idle == null);
+        Engine.Run(0.2f);
+        Assert.True(idle == null);
     }
 
     [Fact]
