@@ -73,12 +73,7 @@ public class GameObject : Object
 
     public void SendMessage(string methodName, object value)
     {
-        var receivers = components.OfType<MonoBehaviour>().Where(c => Engine.Method(c, methodName) != null).ToList();
-        receivers.ForEach(c => Engine.Method(c, methodName).Invoke(c, new[] { value }));
-        if (receivers.Count == 0)
-        {
-            Console.WriteLine($"SendMessage {methodName} has no receiver");
-        }
+        components.OfType<MonoBehaviour>().ToList().ForEach(c => Engine.Method(c, methodName)?.Invoke(c, new[] { value }));
     }
 
     public static GameObject Find(string name) => Engine.scene.FirstOrDefault(g => g.name == name);
