@@ -11,6 +11,10 @@ public class CameraController : MonoBehaviour
     public Vector3 offset;
     void FixedUpdate()
     {
+        if(target == null)
+        {
+            return;
+        }
         Vector3 desiredPosition = (target.position + offset);
         // Interpolating by a fixed fraction each physics step eases the camera toward the offset
         // position.

@@ -15,8 +15,8 @@ public class Ship : MonoBehaviour
         if (Time.time > regenHealtTime)
         {
             regenHealtTime = Time.time + regenHealtTimeScale;
-            // Adds 20 health every regenHealtTimeScale seconds; with 1, that is 20 per second.
-            currentHealth += 20f;
+            // Adds 20 health every regenHealtTimeScale seconds, up to maxHealth; with 1, that is 20 per second.
+            currentHealth = System.Math.Min(currentHealth + 20f, maxHealth);
         }
     }
     public void Damage(int _damage)

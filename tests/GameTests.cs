@@ -111,6 +111,9 @@ public class GameTests
         var health = ship.currentHealth;
         Engine.Run(5);
         Assert.Contains(ship.currentHealth - health, new[] { 80f, 100f });
+        ship.maxHealth = ship.currentHealth;
+        Engine.Run(1);
+        Assert.Equal(ship.maxHealth, ship.currentHealth);
 
         ship.Damage((int)ship.currentHealth);
         Engine.Run(0.02f);
