@@ -30,9 +30,9 @@ public class CameraController : MonoBehaviour
         }
         Vector3 pos = transform.position;
 
-        float scoll = Input.GetAxis("Mouse ScrollWheel");
+        float scroll = Input.GetAxis("Mouse ScrollWheel");
         // Scroll changes height only; the follow step then pulls it back toward the offset.
-        pos.y += scoll * scrollSpeed * Time.deltaTime;
+        pos.y += scroll * scrollSpeed * Time.deltaTime;
         transform.position = pos;
     }
 }
